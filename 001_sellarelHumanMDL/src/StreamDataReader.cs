@@ -62,8 +62,8 @@ namespace sellarel.HumanMDL
 		public string ReadLineData()
 		{
 			// Trimmed so that marker comparisons ignore surrounding whitespace. At end of stream
-			// ReadLine returns null, and Trim then throws.
-			return ReadLine().Trim();
+			// ReadLine returns null, which reads as an empty line.
+			return (ReadLine() ?? "").Trim();
 		}
 
 		public int ReadLineInt32()

@@ -77,8 +77,8 @@ namespace sellarel.HumanMDL.X {
 						float frameTimes = move.Period * config.TimesPerSecond;
 						// Keys are spaced evenly across the period, e.g. 3 frames with Wave over 2
 						// s at 1000 gives 4 keys spaced 666.67 units apart, so the last lands at
-						// 2000. With a single frame and no Wave, this divides by zero.
-						float frameSpan = frameTimes / (frameNum - 1);
+						// 2000. A single key (one frame, no Wave) stays at time 0.
+						float frameSpan = (frameNum > 1 ? frameTimes / (frameNum - 1) : 0);
 						if (!first) {
 							writer.WriteLine();
 						}
@@ -229,17 +229,7 @@ namespace sellarel.HumanMDL.X {
 		}
 
 		private static void WriteGroupMinimumFace(XStreamWriter writer, RokGroup group, Vector3 framePosition, HumanModel model) {
-			writer.WriteLine();
-			writer.WriteLine("Mesh");
-			writer.WriteLine("{");
-
-			// Point 情報
-			writer.WriteLine("{0};", group.Points.Count);
-			for (int divide = 0; divide < group.Points.Count; divide++) {
-				// Vertices are stored relative to the frame that owns the mesh.
-				Vector3 point = ToVector3(group.Points[divide]) - framePosition;
-				writer.WriteVector3(point, divide + 1 >= group.Points.Count);
-			}
+			WriteMeshPoints(writer, group, framePosition);
 
 			// Face 情報（作業エリア準備）
 			ArrayList faceDataList = new ArrayList(group.Faces.Count * 2);
@@ -334,6 +324,38 @@ namespace sellarel.HumanMDL.X {
 			}
 
 
+			WriteMeshFaces(writer, group, faceDataList, model);
+		}
+
+		private static void WriteGroupMustBothFace(XStreamWriter writer, RokGroup group, Vector3 framePosition, HumanModel model) {
+			WriteMeshPoints(writer, group, framePosition);
+
+			// Every face is written front and back, and each side keeps its own normals.
+			ArrayList faceDataList = new ArrayList(group.Faces.Count * 2);
+			foreach (RokFace face in group.Faces) {
+				FaceInfo finfo = new FaceInfo(face);
+				faceDataList.Add(CreateFaceData(group, finfo, true, true));
+				faceDataList.Add(CreateFaceData(group, finfo, false, false));
+			}
+
+			WriteMeshFaces(writer, group, faceDataList, model);
+		}
+
+		private static void WriteMeshPoints(XStreamWriter writer, RokGroup group, Vector3 framePosition) {
+			writer.WriteLine();
+			writer.WriteLine("Mesh");
+			writer.WriteLine("{");
+
+			// Point 情報
+			writer.WriteLine("{0};", group.Points.Count);
+			for (int divide = 0; divide < group.Points.Count; divide++) {
+				// Vertices are stored relative to the frame that owns the mesh.
+				Vector3 point = ToVector3(group.Points[divide]) - framePosition;
+				writer.WriteVector3(point, divide + 1 >= group.Points.Count);
+			}
+		}
+
+		private static void WriteMeshFaces(XStreamWriter writer, RokGroup group, ArrayList faceDataList, HumanModel model) {
 			// 法線リストを作りつつ再記入
 			// ---- 法線リストのインデックスを 2 で割った値が Vertex 上のインデックスその物
 			// ---- 偶数が表側面（法線方向）、奇数が裏側面
@@ -479,6 +501,29 @@ namespace sellarel.HumanMDL.X {
 			public bool Positive;
 		}
 
+		private static FaceData CreateFaceData(RokGroup group, FaceInfo finfo, bool front, bool positive) {
+			// FaceData を作る
+			ArrayList points = new ArrayList(finfo.OrderlyPoints);
+			if (!front) {
+				// Reversing every point but the first flips the winding, which writes the back
+				// side while keeping the start vertex.
+				points.Reverse(1, points.Count - 1);
+			}
+			RokPoint[] pointArray = (RokPoint[])points.ToArray(typeof(RokPoint));
+			int[] pointIndices = new int[pointArray.Length];
+			for (int divide = 0; divide < pointIndices.Length; divide++) {
+				pointIndices[divide] = group.Points.IndexOf(pointArray[divide]);
+			}
+			FaceData faceData = new FaceData();
+			{
+				faceData.Face = finfo.BaseFace;
+				faceData.Points = pointArray;
+				faceData.Indices = pointIndices;
+				faceData.Positive = positive;
+			}
+			return faceData;
+		}
+
 		/// <summary>
 		/// Walks across shared edges from face to face, writing each face side once; the WriteFlags
 		/// bits stop the same side from being written twice. The recursion depth grows with the
@@ -495,25 +540,7 @@ namespace sellarel.HumanMDL.X {
 			}
 
 
-			// FaceData を作る
-			ArrayList points = new ArrayList(finfo.OrderlyPoints);
-			if (!front) {
-				// Reversing every point but the first flips the winding, which writes the back
-				// side while keeping the start vertex.
-				points.Reverse(1, points.Count - 1);
-			}
-			RokPoint[] pointArray = (RokPoint[])points.ToArray(typeof(RokPoint));
-			int[] pointIndices = new int[pointArray.Length];
-			for (int divide = 0; divide < pointIndices.Length; divide++) {
-				pointIndices[divide] = group.Points.IndexOf(pointArray[divide]);
-			}
-			FaceData faceData = new FaceData();
-			{
-				faceData.Face = face;
-				faceData.Points = pointArray;
-				faceData.Indices = pointIndices;
-				faceData.Positive = positive;
-			}
+			FaceData faceData = CreateFaceData(group, finfo, front, positive);
 			faceDataList.Add(faceData);
 			finfo.WriteFlags |= anotherFlag;
 
