@@ -334,6 +334,7 @@ namespace P3DtoX
             // Conversion runs off the UI thread so the window can repaint and show progress while
             // each file is processed.
             Thread thread = new Thread(new ThreadStart(Convert_Thread));
+            thread.IsBackground = true;
             thread.Start();
         }
         #endregion
