@@ -19,6 +19,7 @@ namespace P3DtoX
         private ProgressBarPerformStepDelegate        m_PB_Conv_PerformStep = null;
         private FormGetCreatedDelegate                m_ConvertForm_GetCreated = null;
         private int                                   m_stepCount  = 0;
+        private bool                                  m_closing    = false;
         /// <summary>
         /// 必要なデザイナ変数です。
         /// </summary>
@@ -78,6 +79,7 @@ namespace P3DtoX
             this.Controls.Add(this.PB_Conv);
             this.FormBorderStyle    = System.Windows.Forms.FormBorderStyle.SizableToolWindow;
             this.Load              += new System.EventHandler(this.ConvertForm_Load);
+            this.Closing           += new System.ComponentModel.CancelEventHandler(this.ConvertForm_Closing);
             this.MaximizeBox        = false;
             this.MaximumSize        = new System.Drawing.Size(800, 76);
             this.MinimumSize        = new System.Drawing.Size(200, 76);
@@ -160,8 +162,8 @@ namespace P3DtoX
             }
         }
         /// <summary>
-        /// Asks the UI thread whether the form still exists. A call that has not completed is
-        /// treated as still created.
+        /// Asks the UI thread whether the form still exists and has not been asked to close. A call
+        /// that has not completed is treated as still created.
         /// </summary>
         private bool ConvertForm_GetCreated_OnThread() {
             IAsyncResult ar = this.BeginInvoke(m_ConvertForm_GetCreated);
@@ -295,7 +297,8 @@ namespace P3DtoX
                 MessageBox.Show(this, e.Message, "P3DtoX", MessageBoxButtons.OK, MessageBoxIcon.Error);
             } finally {
                 // Close must run on the UI thread. Waiting here keeps the thread alive until the
-                // form has begun closing.
+                // form has begun closing. m_closing lets this close through ConvertForm_Closing.
+                m_closing = true;
                 IAsyncResult ar = this.BeginInvoke(close);
                 ar.AsyncWaitHandle.WaitOne();
                 if (ar.IsCompleted) {
@@ -317,7 +320,7 @@ namespace P3DtoX
 
         #region ConvertForm_GetCreated
         delegate bool FormGetCreatedDelegate();
-        private bool  ConvertForm_GetCreated() { return(this.Created); }
+        private bool  ConvertForm_GetCreated() { return(this.Created && !m_closing); }
         #endregion
 
         #region ConvertForm_Close
@@ -336,6 +339,14 @@ namespace P3DtoX
             Thread thread = new Thread(new ThreadStart(Convert_Thread));
             thread.IsBackground = true;
             thread.Start();
+        }
+        private void ConvertForm_Closing(object sender, System.ComponentModel.CancelEventArgs e) {
+            // The close box only asks the batch to stop; Convert_Thread closes the form once it
+            // has stopped.
+            if (!m_closing) {
+                m_closing = true;
+                e.Cancel  = true;
+            }
         }
         #endregion
     }
