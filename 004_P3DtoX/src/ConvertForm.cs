@@ -241,7 +241,7 @@ namespace P3DtoX
                     }
 
                     sellarel.HumanMDL.HumanModel model = null;
-                    LB_Msg.Text = "ファイル \"" + info.Name + "\" を読み込み中...";
+                    LB_Msg_SetText_OnThread("ファイル \"" + info.Name + "\" を読み込み中...");
                     try {
                         // Reset per file so the top-up arithmetic below counts only this file's
                         // load events.
@@ -267,7 +267,7 @@ namespace P3DtoX
                         return;
                     }
 
-                    LB_Msg.Text = "ファイル \"" + info.Name + ".x\" に変換中...";
+                    LB_Msg_SetText_OnThread("ファイル \"" + info.Name + ".x\" に変換中...");
                     try {
                         // The output is written next to the input, named with ".x" appended to the
                         // full file name.
@@ -285,7 +285,7 @@ namespace P3DtoX
                     return;
                 }
 
-                LB_Msg.Text = "処理完了。";
+                LB_Msg_SetText_OnThread("処理完了。");
                 string message = "変換処理が完了しました。";
                 // Error messages are listed in the order the files were processed.
                 if (errors.Count >= 1) {
