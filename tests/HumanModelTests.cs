@@ -20,6 +20,10 @@ namespace P3DtoX.Tests
 			Assert.Equal(1, body.PartMoves[walk].Frames[1].Position.Z);
 			Assert.Equal(0, body.Childs[0].PartMoves[walk].Frames[1].Position.Z);
 
+			// The file's '.' decimals read the same where the culture writes ',' decimals.
+			model = Sample.InCulture("de-DE", () => HumanModel.FromFile(Sample.Copy("sample.p3d")));
+			Assert.Equal(0.7071f, model.RootParts[0].PartMoves[model.Moves["Walk"]].Frames[1].Quaternion.W);
+
 			// Version 2 and below take the 16 default parts and ignore the names in the file.
 			model = HumanModel.FromFile(Sample.Copy("sample.p3d", t => t.Replace("HML3", "HML2")));
 			Assert.Equal("腰", model.RootParts[0].Name);

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using Xunit;
 
@@ -38,6 +39,23 @@ namespace P3DtoX.Tests
 		public static string WithoutMotions(string text)
 		{
 			return text.Substring(0, text.IndexOf("MOV1"));
+		}
+
+		/// <summary>
+		/// Runs action under the named culture and puts the current one back.
+		/// </summary>
+		public static T InCulture<T>(string name, Func<T> action)
+		{
+			CultureInfo culture = CultureInfo.CurrentCulture;
+			CultureInfo.CurrentCulture = new CultureInfo(name);
+			try
+			{
+				return action();
+			}
+			finally
+			{
+				CultureInfo.CurrentCulture = culture;
+			}
 		}
 	}
 }

@@ -302,12 +302,12 @@ namespace sellarel.HumanMDL
 				//ROKモデルファイル名。
 				string rokFile = reader.ReadLineData();
 				// The mesh file name is relative to the model file, so the working directory is
-				// switched only while the path is resolved and then restored; an exception in
-				// between leaves it changed.
+				// switched only while the path is resolved and then restored, also when resolving
+				// throws.
 				string currentDirectory = Directory.GetCurrentDirectory();
 				Directory.SetCurrentDirectory(new FileInfo(path).DirectoryName);
-				rokFile = new FileInfo(rokFile).FullName;//相対パスから絶対パスへ
-				Directory.SetCurrentDirectory(currentDirectory);
+				try { rokFile = new FileInfo(rokFile).FullName; }//相対パスから絶対パスへ
+				finally { Directory.SetCurrentDirectory(currentDirectory); }
 
 
 				//ROKモデル。

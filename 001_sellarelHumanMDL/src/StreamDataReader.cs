@@ -1,6 +1,7 @@
 using System;
 using System.Text;
 using System.IO;
+using System.Globalization;
 
 namespace sellarel.HumanMDL
 {
@@ -75,7 +76,7 @@ namespace sellarel.HumanMDL
 
 		public float ReadLineSingle()
 		{
-			return float.Parse(ReadLine());
+			return float.Parse(ReadLine(), CultureInfo.InvariantCulture);
 		}
 
 		public string[] ReadLineDataList(params char[] separator)
@@ -109,7 +110,7 @@ namespace sellarel.HumanMDL
 
 			for (int i = 0; i < floats.Length; i++)
 			{
-				floats[i] = float.Parse(datas[i]);
+				floats[i] = float.Parse(datas[i], CultureInfo.InvariantCulture);
 			}
 
 			return floats;
@@ -137,7 +138,7 @@ namespace sellarel.HumanMDL
 				{
 					try
 					{
-						objects[i] = float.Parse(datas[i]);
+						objects[i] = float.Parse(datas[i], CultureInfo.InvariantCulture);
 					}
 					catch
 					{
