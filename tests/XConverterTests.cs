@@ -51,6 +51,9 @@ namespace P3DtoX.Tests
 			Assert.Contains("AnimationSet Anm0000 // Walk", x);
 			Assert.Contains("500;4;0.707100,0.000000,0.707100,0.000000;;,", x);
 			Assert.Contains("1000;3;0.000000,0.000000,0.000000;;;", x);
+
+			// A culture that writes ',' decimals changes nothing in the file.
+			Assert.Equal(x, Sample.InCulture("de-DE", () => Convert(Sample.Copy("sample.p3d"), 500, false)));
 		}
 
 		[Fact]

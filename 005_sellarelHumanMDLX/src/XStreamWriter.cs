@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Drawing;
+using System.Globalization;
 using Microsoft.DirectX;
 
 
@@ -30,6 +31,14 @@ namespace sellarel.HumanMDL.X {
 			}
 		}
 
+		/// <summary>
+		/// Values are separated by ',' and ';', so every number is formatted with '.' decimals,
+		/// whatever the culture.
+		/// </summary>
+		public override IFormatProvider FormatProvider {
+			get { return CultureInfo.InvariantCulture; }
+		}
+
 
 		public override void WriteLine(string value) {
 			int begin = value.IndexOf('{');
@@ -54,7 +63,7 @@ namespace sellarel.HumanMDL.X {
 		}
 
 		public override void WriteLine(string format, params Object[] arg) {
-			this.WriteLine(string.Format(format, arg));
+			this.WriteLine(string.Format(this.FormatProvider, format, arg));
 		}
 
 
