@@ -163,15 +163,30 @@ namespace P3DtoX
         }
         /// <summary>
         /// Asks the UI thread whether the form still exists and has not been asked to close. A call
-        /// that has not completed is treated as still created.
+        /// that has not completed is treated as still created. A form whose window is already gone,
+        /// or goes while the call waits, is not.
         /// </summary>
         private bool ConvertForm_GetCreated_OnThread() {
-            IAsyncResult ar = this.BeginInvoke(m_ConvertForm_GetCreated);
-            ar.AsyncWaitHandle.WaitOne();
-            if (ar.IsCompleted) {
-                return((bool)(this.EndInvoke(ar)));
+            try {
+                IAsyncResult ar = this.BeginInvoke(m_ConvertForm_GetCreated);
+                ar.AsyncWaitHandle.WaitOne();
+                if (ar.IsCompleted) {
+                    return((bool)(this.EndInvoke(ar)));
+                }
+            } catch (InvalidOperationException) {
+                return(false);
             }
             return(true);
+        }
+        /// <summary>
+        /// Shows the message box on the UI thread, owned by the form, and waits until it is closed.
+        /// Once the form's window is gone there is nothing left to show it on.
+        /// </summary>
+        private void MessageBox_Show_OnThread(string text, MessageBoxIcon icon) {
+            try {
+                this.Invoke(new MessageBoxShowDelegate(MessageBox_Show), new object[] { text, icon });
+            } catch (InvalidOperationException) {
+            }
         }
 
         private void RokModel_FromFilePoints(object sender, sellarel.HumanMDL.RokModelFromFileEventArgs e) {
@@ -292,17 +307,21 @@ namespace P3DtoX
                     message += "\r\n\r\n以下のエラーが発生しました:\r\n";
                     message += string.Join("\r\n", (string[])errors.ToArray(typeof(string)));
                 }
-                MessageBox.Show(this, message, "P3DtoX", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                MessageBox_Show_OnThread(message, MessageBoxIcon.Information);
             } catch (Exception e) {
-                MessageBox.Show(this, e.Message, "P3DtoX", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox_Show_OnThread(e.Message, MessageBoxIcon.Error);
             } finally {
                 // Close must run on the UI thread. Waiting here keeps the thread alive until the
                 // form has begun closing. m_closing lets this close through ConvertForm_Closing.
+                // A window that is already gone (closed a second time) has nothing left to close.
                 m_closing = true;
-                IAsyncResult ar = this.BeginInvoke(close);
-                ar.AsyncWaitHandle.WaitOne();
-                if (ar.IsCompleted) {
-                    this.EndInvoke(ar);
+                try {
+                    IAsyncResult ar = this.BeginInvoke(close);
+                    ar.AsyncWaitHandle.WaitOne();
+                    if (ar.IsCompleted) {
+                        this.EndInvoke(ar);
+                    }
+                } catch (InvalidOperationException) {
                 }
             }
         }
@@ -325,6 +344,11 @@ namespace P3DtoX
 
         #region ConvertForm_Close
         delegate void FormCloseDelegate();
+        #endregion
+
+        #region MessageBox_Show
+        delegate void MessageBoxShowDelegate(string text, MessageBoxIcon icon);
+        private void  MessageBox_Show(string text, MessageBoxIcon icon) { MessageBox.Show(this, text, "P3DtoX", MessageBoxButtons.OK, icon); }
         #endregion
         #endregion
 
