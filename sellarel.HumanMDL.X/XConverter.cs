@@ -301,23 +301,23 @@ namespace sellarel.HumanMDL.X {
 						// ---- 開始面：開始線に面する面のうち面法線 Z 値の絶対値が大きい方
 						RokFace beginFace = null;
 						{
-							float beginFaceNormalY = 0;
+							float beginFaceNormalZ = 0;
 							foreach (RokFace face in beginLine.UsedFaces) {
 								if (face.Group == group) {
 									FaceInfo finfo = finfos[group.Faces.IndexOf(face)];
 									Vector3 normal = ComputeFaceNormal(finfo.OrderlyPoints);
 									// The sign of the chosen normal decides which side is written
 									// first: a normal with Z of 0 or below means the front side.
-									if (Math.Abs(normal.Z) >= Math.Abs(beginFaceNormalY)) {
+									if (Math.Abs(normal.Z) >= Math.Abs(beginFaceNormalZ)) {
 										// Math.Abs を使って横（絶対値で z 値が最大）の法線の面を優先する
 										beginFace = finfo.BaseFace;
-										beginFaceNormalY = normal.Z;
+										beginFaceNormalZ = normal.Z;
 									}
 								}
 							}
 
 							// 再帰呼び出しさせて面を構築させる
-							CreateFaceDataList(faceDataList, group, finfos, beginFace, (beginFaceNormalY <= 0), true, null);
+							CreateFaceDataList(faceDataList, group, finfos, beginFace, (beginFaceNormalZ <= 0), true, null);
 						}
 					}
 				}
